@@ -282,8 +282,8 @@ public class CarSceneController : MonoBehaviour {
 	void HandleOnCarDestroyed()
 	{
 		// Skips rebuilding while quitting, when destroyed objects would trigger a fresh
-		// instantiate.
-		if(!ApplicationIsQuiting) {
+		// instantiate, and after Move, which has already put the next car in place.
+		if(!ApplicationIsQuiting && CarPlayer == null) {
 			DoCarSetup(NewCarIdxToBeInstantiated);
 		}
 	}
@@ -409,6 +409,8 @@ public class CarSceneController : MonoBehaviour {
 		UnityEngine.Screen.showCursor = true;
 
 		startScene = true;
+
+		StartCoroutine(setCar(DataManagerController.Instance.queryCars.getActiveCar()));
 	}
 		
 
@@ -453,7 +455,8 @@ public class CarSceneController : MonoBehaviour {
 	}
 
 	private void refreshSelectPurchaseButtons(int SelectedCarPurchased){
-
+		ButtonSelect.SetActive(SelectedCarPurchased == 1);
+		ButtonUnlock.SetActive(SelectedCarPurchased != 1);
 	}
 
 	private void turnLights(bool turnOn) {
@@ -469,6 +472,19 @@ public class CarSceneController : MonoBehaviour {
 
 	public void updateInfoCarData()
 	{
+		carInfoData = DataManagerController.Instance.queryCars.getCarInfo(SelectedCarIdx);
+
+		brandVar.text = carInfoData.brand;
+		modelVar.text = carInfoData.model;
+		speedVar.text = carInfoData.topspeed + " km/h";
+		powerVar.text = carInfoData.power.ToString();
+		rpmVar.text = carInfoData.rpm.ToString();
+		tiretypeVar.text = carInfoData.traction.ToString();
+
+		ProgressBarSpeedVar.value = (float)carInfoData.topspeed / MaxValueProgressBarSpeed;
+		ProgressBarPowerVar.value = (float)carInfoData.power / MaxValueProgressBarPower;
+		ProgressBarRPMVar.value = (float)carInfoData.rpm / MaxValueProgressBarRPM;
+		ProgressBarTiresVar.value = (float)carInfoData.tires / MaxValueProgressBarTires;
 	}
 
 	public void setMuteSound(){

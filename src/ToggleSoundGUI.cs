@@ -11,9 +11,9 @@ public class ToggleSoundGUI : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// This fills this component's field, but the click handler and texture read
-		// CarSceneController.Instance.currentSoundStatusStored.
-		currentSoundStatusStored=getAudioSoundStatus();
+		// The click handler and texture read CarSceneController.Instance.currentSoundStatusStored.
+		CarSceneController.Instance.currentSoundStatusStored=getAudioSoundStatus();
+		CarSceneController.Instance.setMuteSound();
 		setTextureImageOnGUIButton();
 	}
 
@@ -34,6 +34,7 @@ public class ToggleSoundGUI : MonoBehaviour
 			CarSceneController.Instance.currentSoundStatusStored="0";
 			Debug.Log("Reactivando Sonido");	
 		}
+		CarSceneController.Instance.setMuteSound();
 		setTextureImageOnGUIButton();
 	}
 

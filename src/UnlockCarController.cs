@@ -113,9 +113,9 @@ public class UnlockCarController : MonoBehaviour {
 	public void onClickInfoLocked()
 	{
 		string moneyToUnlockCarStr;
-		// The key is "playerCar" plus the index, and n0 adds group separators for the current
-		// culture, so 2500000 becomes "2,500,000".
-		moneyToUnlockCarStr = string.Format("{0:n0}",DataManagerController.Instance.queryCars.getMoneyToUnlockCar("playerCar"+CarSceneController.Instance.SelectedCarIdx.ToString()));
+		// The key is "playerCar" plus the 1-based car number, and n0 adds group separators for the
+		// current culture, so 2500000 becomes "2,500,000".
+		moneyToUnlockCarStr = string.Format("{0:n0}",DataManagerController.Instance.queryCars.getMoneyToUnlockCar("playerCar"+(CarSceneController.Instance.SelectedCarIdx+1).ToString()));
 		
 		NativeDialogs.Instance.ShowMessageBox("Car still locked", "This car will remind locked until your score reaches: "+ moneyToUnlockCarStr+" points", new string[]{"Ok"}, cancellable, delegate(string button)
 		                                      {
@@ -172,6 +172,17 @@ public class UnlockCarController : MonoBehaviour {
 
 	private void doPurchase()
 	{
+		// A paid answer applies the purchase on the next OnGUI pass; any other shows the canceled
+		// notice.
+		string sku = purchaseEverything ? "com.quadabex.ios.fdunlockall" : "playerCar" + (CarSceneController.Instance.SelectedCarIdx + 1);
+		Billing.Purchase(sku, delegate(bool paid)
+		{
+			productIdentifierPurchased = sku;
+			if (paid)
+				readyForPurchase = true;
+			else
+				resultStatus = -1;
+		});
 	}
 
 	public  string  getPriceCurrencyOfFullProduct()

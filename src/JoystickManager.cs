@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class JoystickManager : MonoBehaviour {
+
+	public enum JoystickModes { Accelerometer, SteeringWheelR, SteeringWheelL, DigitalLeft, DigitalRight, DigitalFull }
+}

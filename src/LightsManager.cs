@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class LightsManager : MonoBehaviour {
+
+	public GameObject[] lights;
+	public bool lightsOn;
+
+	public void SwitchOnLights () {
+		setLights(true);
+	}
+
+	public void SwitchOffLights () {
+		setLights(false);
+	}
+
+	private void setLights (bool on) {
+		lightsOn = on;
+		foreach (GameObject light in lights) {
+			light.SetActive(on);
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void ResultsBadgeIntervalFollowsEachTracksThresholds()
+	{
+		TestGame.Fresh();
+		var results = new GameObject("Results").AddComponent<CodeDataResults>();
+		Assert.Equal(0, results.getInterval(999999, 1));
+		Assert.Equal(1, results.getInterval(1000000, 1));
+		Assert.Equal(2, results.getInterval(2500000, 1));
+		Assert.Equal(1, results.getInterval(8000000, 2));
+		Assert.Equal(0, results.getInterval(12499999, 3));
+		// Track 4 has no thresholds: every score is the top badge.
+		Assert.Equal(2, results.getInterval(0, 4));
+	}
+
+	[Theory]
+	[InlineData(Scenes.CarSelection)]
+	[InlineData(Scenes.TrackSelection)]
+	[InlineData(Scenes.Race)]
+	[InlineData(Scenes.Results)]
+	[InlineData(Scenes.UnitsAndProps)]
+	public void EachSceneLoadsAndStartsWithoutException(string scene)
+	{
+		TestGame.Load(scene);
+		TestGame.Run("frames 5");
+		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
+	}
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Test helper: a fresh data folder, a scene loaded as the example loads it, and the log.</summary>
+public static class TestGame
+{
+	public static readonly List<string> Log = new List<string>();
+
+	public static void Fresh()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		Log.Clear();
+		Debug.output = m => Log.Add(m);
+		NativeDialogs.Instance.Answer("");
+		Billing.SetPaidForTest(false);
+		Time.timeScale = 1;
+	}
+
+	public static void Load(string scene)
+	{
+		Fresh();
+		Host.Load(scene);
+	}
+
+	public static void Run(params string[] commands)
+	{
+		foreach (var c in commands) Host.Run(c);
+	}
+
+	public static T Get<T>(string path) where T : class { return Host.Find(path).GetComponent<T>(); }
+	public static string Text(string path) { return Get<UILabel>(path).text; }
+	public static QueryConfig Config { get { return DataManagerController.Instance.queryConfig; } }
+}
