@@ -330,7 +330,6 @@ public static class Scenes
 		cameras.ChaseCamera = game.RCCMainCamera;
 		var tap = Add<ChangeCameraOnTouchCar>("/GUI/CarTap");
 		tap.changeCamera = cameras;
-		Button("/GUI/CarTap", tap, "OnClick");
 
 		game.resetScene = Add<ResetManager>("/GUI/ResetButton").gameObject;
 		Button("/GUI/FlipButton", game, "CheckRestartCarPosition");
@@ -440,7 +439,7 @@ public static class Scenes
 		Unit<AirUnitMove>("/AirWaypoint", path, FollowType.Waypoint, LoopType.Once);
 		Unit<AirUnitMove>("/AirGuide", path, FollowType.Guide, LoopType.Once);
 		Unit<AirUnitMove>("/AirNoPath", null, FollowType.Line, LoopType.Once);
-		foreach (var follow in new[] { FollowType.Waypoint, FollowType.Line })
+		foreach (FollowType follow in Enum.GetValues(typeof(FollowType)))
 		{
 			var land = Unit<LandUnitMove>("/Land" + follow, path, follow, LoopType.Pingpong);
 			Add<Animation>(Obj("Controller", land.gameObject));
@@ -452,10 +451,11 @@ public static class Scenes
 		Add<AerodynamicResistance>(drag.gameObject);
 		var lifted = Add<Rigidbody>("/LiftBody");
 		lifted.velocity = new Vector3(0, 0, 10);
+		lifted.mass = 10;
 		var wing = Add<Wing>(Obj("Wing", lifted.gameObject));
-		wing.liftCoefficient = 0.5f;
-		wing.transform.localPosition = new Vector3(0, 0, -1);
-		Add<Wing>("/LooseWing").liftCoefficient = 0.5f;
+		wing.liftCoefficient = 0.02f;
+		wing.transform.localPosition = new Vector3(0, 1, 0);
+		Add<Wing>("/LooseWing").liftCoefficient = 0.02f;
 		Add<Renderer>("/TriggerZone");
 		Add<ToggleObjectTrigger>("/TriggerZone");
 		Add<BoxCollider>("/Visitor");

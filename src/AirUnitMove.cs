@@ -114,7 +114,7 @@ public class AirUnitMove : Unit
 	{
 		while(bUpdate)
 		{
-			if(FindNextMovePoint(guidePos))
+			if(FindNextMovePoint(guidePos) || next < 0 || next > path.movePoints.Count-1)
 			{
 				if(next < 0 || next > path.movePoints.Count-1) 
 				{

@@ -122,7 +122,7 @@ public class LandUnitMove : Unit
 	{
 		while(bUpdate)
 		{
-			if(FindNextMovePoint(guidePos))
+			if(FindNextMovePoint(guidePos) || next < 0 || next > path.movePoints.Count-1)
 			{
 				if(next < 0 || next > path.movePoints.Count-1) 
 				{
