@@ -9,11 +9,20 @@ using Xunit;
 public static class TestGame
 {
 	public static readonly List<string> Log = new List<string>();
+	public static readonly List<string> Urls = new List<string>();
+	public static readonly PublisherServer Server = new PublisherServer();
+
+	static TestGame()
+	{
+		WWW.proxy = Server.Url;
+		Application.urlOpened = Urls.Add;
+	}
 
 	public static void Fresh()
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 		Log.Clear();
+		Urls.Clear();
 		Debug.output = m => Log.Add(m);
 		NativeDialogs.Instance.Answer("");
 		Billing.SetPaidForTest(false);
@@ -23,6 +32,13 @@ public static class TestGame
 	public static void Load(string scene)
 	{
 		Fresh();
+		Host.Load(scene);
+	}
+
+	/// <summary>The next run of the game: same stored data, the scene loaded anew.</summary>
+	public static void Reload(string scene)
+	{
+		Log.Clear();
 		Host.Load(scene);
 	}
 
