@@ -1,0 +1,87 @@
+using UnityEngine;
+using Xunit;
+
+public class PublisherTests
+{
+	[Fact]
+	public void ACouponIsFetchedOnceKeptAndTheAppsAreListed()
+	{
+		TestGame.Load(Scenes.CarSelection);
+		TestGame.Run("frames 3");
+		string coupon = PlayerPrefs.GetString("PROMO_CODE_GENERATED");
+		Assert.StartsWith("FD", coupon);
+		Assert.Equal(coupon, TestGame.Text("/GUI/PromoCodes/Coupon"));
+		Assert.True(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
+		Assert.False(Host.Find("/GUI/PromoCodes/Exchanged").activeSelf);
+		var apps = Host.Find("/GUI/PromoCodes/Apps").transform;
+		Assert.Equal(2, apps.childCount);
+		Assert.Equal("Night Rally", apps.GetChild(1).Find("Label - Game Name").GetComponent<UILabel>().text);
+		Assert.NotNull(apps.GetChild(1).Find("Texture - Game Icon").GetComponent<UITexture>().mainTexture);
+		TestGame.Run("click /GUI/PromoCodes/Apps/CouponAppRow");
+		Assert.Contains("http://www.publisher.example/app/1", TestGame.Urls);
+
+		TestGame.Reload(Scenes.CarSelection);
+		TestGame.Run("frames 3");
+		Assert.Equal(coupon, TestGame.Text("/GUI/PromoCodes/Coupon"));
+	}
+
+	[Fact]
+	public void AnAcceptedCodeIsExchangedOnceAndARefusedOneLeavesTheFieldUsable()
+	{
+		TestGame.Load(Scenes.CarSelection);
+		TestGame.Run("frames 3");
+		int exchanged = 0, failed = 0;
+		EventPromoCodes.promoAction ok = () => exchanged++, nok = () => failed++;
+		EventPromoCodes.promoCodeExchanged += ok;
+		EventPromoCodes.promoCodeFailedToExchange += nok;
+		try
+		{
+			string input = "/GUI/PromoCodes/Exchange/Input";
+			TestGame.Run("type " + input, "submit " + input);
+			Assert.Equal(0, exchanged + failed);
+
+			TestGame.Run("type " + input + " NOTACODE", "submit " + input, "frames 1");
+			Assert.Equal(1, failed);
+			Assert.True(TestGame.Get<UIInput>(input).enabled);
+			Assert.True(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
+
+			string code = new WWW("http://api.publisher.example/promoCoupons/generateCoupon.php?appId=7").text;
+			TestGame.Run("type " + input + " " + code, "submit " + input, "frames 1");
+			Assert.Equal(1, exchanged);
+			Assert.Equal(1, PlayerPrefs.GetInt("PROMO_CODE_EXCHANGED"));
+			Assert.False(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
+			Assert.True(Host.Find("/GUI/PromoCodes/Exchanged").activeSelf);
+
+			TestGame.Run("type " + input + " " + code, "submit " + input, "frames 1");
+			Assert.Equal(2, failed);
+		}
+		finally
+		{
+			EventPromoCodes.promoCodeExchanged -= ok;
+			EventPromoCodes.promoCodeFailedToExchange -= nok;
+		}
+	}
+
+	[Fact]
+	public void ThePromoBannerOpensItsLinkOnlyOnceItsImageIsReady()
+	{
+		TestGame.Load(Scenes.CarSelection);
+		int clicks = TestGame.Server.promoClicks;
+		TestGame.Run("click /GUI/PromoBanner");
+		Assert.Empty(TestGame.Urls);
+		TestGame.Run("frames 3");
+		Assert.Equal("http://api.publisher.example/images/promo.png", TestGame.Get<UITexture>("/GUI/PromoBanner").mainTexture.name);
+		TestGame.Run("click /GUI/PromoBanner", "frames 2");
+		Assert.Equal(new[] { "http://www.publisher.example/promo?platform=Android&from=1" }, TestGame.Urls);
+		System.Threading.Thread.Sleep(200);
+		Assert.Equal(clicks + 1, TestGame.Server.promoClicks);
+	}
+
+	[Fact]
+	public void MoreGamesOpensThePublishersPageForThisPlatformAndApp()
+	{
+		TestGame.Load(Scenes.CarSelection);
+		TestGame.Run("click /GUI/MoreGames");
+		Assert.Equal(new[] { "http://www.publisher.example/more_games.php?platform=Android&appIdFrom=1" }, TestGame.Urls);
+	}
+}
