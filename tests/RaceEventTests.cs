@@ -140,6 +140,7 @@ public class RaceEventTests
 		StartRace(mission: 1);
 		for (int lap = 0; lap < 3; lap++)
 			foreach (var n in new[] { 2, 3, 4, 1 }) TestGame.Run("enter /Checkpoints/CheckPoint" + n + " /playerCar1");
+		TestGame.Run("frames 1");
 		Assert.Equal(4, DataManagerController.Instance.queryResults.getResults()[0].laps);
 		TestGame.Run("wait 1.1");
 		Assert.Equal(Scenes.Results, Application.loadedLevelName);

@@ -22,11 +22,17 @@ public class RaceTests
 		TestGame.Run("wait 3.5");
 	}
 
-	[Fact]
-	public void StartShowsTheMissionPopupThenCountsDownToGoAndGivesControl()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void StartShowsTheMissionPopupThenCountsDownToGoAndGivesControl(bool developmentMode)
 	{
-		TestGame.Load(Scenes.Race);
+		Scenes.DevelopmentMode = developmentMode;
+		try { TestGame.Load(Scenes.Race); }
+		finally { Scenes.DevelopmentMode = true; }
+		Assert.False(Host.Find("/MissionInfoPopup/Popup").activeSelf);
 		TestGame.Run("frames 3");
+		Assert.Equal(developmentMode, InitRealLevelController.Instance.bundle == null);
 		Assert.True(Host.Find("/MissionInfoPopup/Popup").activeSelf);
 		Assert.False(TestGame.Get<UILabel>("/GUIPlayInfo/Timer").enabled);
 		Assert.True(TestGame.Get<UILabel>("/GUIPlayInfo/Position").enabled);

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float resumeAt;
+		internal int yieldFrame;
 		internal bool done;
 	}
 
@@ -173,14 +174,17 @@ namespace UnityEngine
 				var y = top.Current;
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.wait = y;
+				co.yieldFrame = Time.frameCount;
 				if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
 				return;
 			}
 			co.done = true;
 		}
 
+		/// <summary>What waits for the update phase resumes in a later frame than the one it yielded in.</summary>
 		static bool Ready(Coroutine co, string phase)
 		{
+			if (phase == "update" && co.yieldFrame == Time.frameCount && !(co.wait is WaitForEndOfFrame) && !(co.wait is WaitForFixedUpdate)) return false;
 			switch (co.wait)
 			{
 				case WaitForSeconds _: return phase == "update" && Time.time >= co.resumeAt - 1e-4f;

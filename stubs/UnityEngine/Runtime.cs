@@ -113,7 +113,7 @@ namespace UnityEngine
 		}
 		public static string loadedLevelName { get; internal set; }
 		public static int targetFrameRate;
-		public static Action<string> urlOpened = url => Debug.output("OpenURL: " + url);
+		public static Action<string> urlOpened = url => Debug.output("Opened URL: " + url);
 		public static void LoadLevel(string name) { Engine.QueueLoad(name); }
 		public static void OpenURL(string url) { urlOpened(url); }
 	}
