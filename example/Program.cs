@@ -52,10 +52,19 @@ public static class Host
 		return found;
 	}
 
+	/// <summary>An object the player can touch: it must be shown.</summary>
+	static GameObject Shown(string path)
+	{
+		var g = Find(path);
+		if (!g.activeInHierarchy) throw new ArgumentException(path + " is not shown");
+		return g;
+	}
+
 	static Collider ColliderOf(GameObject g) { return g.GetComponent<Collider>() ?? g.AddComponent<BoxCollider>(); }
 
 	public static void Run(string line)
 	{
+		line = Regex.Replace(line, "\\s+#.*$", "");
 		var words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToList();
 		string rest = string.Join(" ", words.Skip(2));
 		switch (words[0])
@@ -64,14 +73,14 @@ public static class Host
 			case "wait": Engine.Frames((int)Math.Ceiling(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) / Time.fixedDeltaTime)); break;
 			case "load": Load(words[1]); break;
 			case "click":
-				var target = Find(words[1]);
+				var target = Shown(words[1]);
 				Engine.Message(target, "OnClick");
 				target.GetComponent<UIButton>()?.Click();
 				Engine.Frame();
 				break;
-			case "mousedown": Engine.Message(Find(words[1]), "OnMouseDown"); Engine.Frame(); break;
-			case "mouseenter": Engine.Message(Find(words[1]), "OnMouseEnter"); Engine.Frame(); break;
-			case "mouseexit": Engine.Message(Find(words[1]), "OnMouseExit"); Engine.Frame(); break;
+			case "mousedown": Engine.Message(Shown(words[1]), "OnMouseDown"); Engine.Frame(); break;
+			case "mouseenter": Engine.Message(Shown(words[1]), "OnMouseEnter"); Engine.Frame(); break;
+			case "mouseexit": Engine.Message(Shown(words[1]), "OnMouseExit"); Engine.Frame(); break;
 			case "key": Input.PressKey(words[1]); Engine.Frame(); break;
 			case "toggle": Find(words[1]).GetComponent<UIToggle>().value = words[2] == "on"; Engine.Frame(); break;
 			case "type": Find(words[1]).GetComponent<UIInput>().value = rest; break;
