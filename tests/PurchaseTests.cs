@@ -34,7 +34,7 @@ public class PurchaseTests
 		TestGame.Load(Scenes.CarSelection);
 		var unlock = TestGame.Get<UnlockCarController>("/BotonUnlockCarManager");
 		unlock.purchaseProcessActive = true;
-		TestGame.Run("click /GUI/ButtonUnlock", "frames 2");
+		TestGame.Run("click /GUI/Next", "click /GUI/ButtonUnlock", "frames 2");
 		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Billing"));
 	}
 
