@@ -62,7 +62,6 @@ public class RCCCarCameraConfig : MonoBehaviour { public float distance = 6; }
 public class RCCNGUIController : MonoBehaviour
 {
 	public bool pressing;
-	public float input { get { return pressing ? 1 : 0; } }
 }
 
-public class SteeringWheelController : MonoBehaviour { public float input; }
+public class SteeringWheelController : MonoBehaviour { }

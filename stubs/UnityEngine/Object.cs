@@ -59,7 +59,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public bool activeInHierarchy { get { return _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeSelf; } }
 
 		internal void Attach(Component c)
 		{
@@ -164,13 +163,11 @@ namespace UnityEngine
 				if (awoken && gameObject.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine); }
-		public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

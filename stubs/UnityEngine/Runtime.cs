@@ -55,7 +55,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return Values().TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static string GetString(string key, string defaultValue = "") { return Values().TryGetValue(key, out var v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return Values().ContainsKey(key); }
 	}
 
 	public class Texture : Object { }
