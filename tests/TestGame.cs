@@ -15,6 +15,8 @@ public static class TestGame
 	static TestGame()
 	{
 		WWW.proxy = Server.Url;
+		System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		Application.urlOpened = Urls.Add;
 	}
 
