@@ -139,12 +139,6 @@ namespace UnityEngine
 			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); return null; }
 		}
 
-		internal static void Send(GameObject g, string name, object arg)
-		{
-			foreach (var c in g.components.ToList())
-				if (!c.destroyed && (!(c is Behaviour b) || b.awoken)) Call(c, name, arg, true);
-		}
-
 		/// <summary>Sends a message to every behaviour of the object, as the engine's input and physics do.</summary>
 		public static void Message(GameObject g, string name, object arg = null)
 		{

@@ -101,7 +101,6 @@ namespace UnityEngine
 		}
 
 		public bool CompareTag(string t) { return tag == t; }
-		public void SendMessage(string method, object value = null) { Engine.Send(this, method, value); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -141,7 +140,6 @@ namespace UnityEngine
 		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
-		public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Animation animation { get { return gameObject.animation; } }

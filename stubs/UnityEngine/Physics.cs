@@ -63,8 +63,6 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public ContactPoint[] contacts;
 		public Collision(GameObject other, params ContactPoint[] contacts) { gameObject = other; this.contacts = contacts; }
-		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
 	}
 
 	public struct RaycastHit { public Vector3 point; public Transform transform; }

@@ -49,12 +49,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		static Camera _main;
-		public static Camera main
-		{
-			get { return _main ? _main : (GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>()); }
-			set { _main = value; }
-		}
+		public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
 	}
 
 	public class Flare : Object { }
