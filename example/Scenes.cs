@@ -178,6 +178,7 @@ public static class Scenes
 		Button("/GUI/ButtonUnlock/Info", unlockCar, "onClickInfoLocked");
 		Button("/GUI/Next", viewer, "MoveNext");
 		Button("/GUI/Previous", viewer, "MovePrevious");
+		Button("/GUI/SignIn", viewer, "requestGameCenterAuthentication");
 		var everything = Add<UnlockEverythingManager>("/GUI/BotonUnlockAll");
 		everything.BotonUnlockCarManager = unlockCar.gameObject;
 		everything.scoring = Label("/GUI/Score", PlayerData.Instance.points.ToString("n0"));
@@ -206,7 +207,7 @@ public static class Scenes
 		{
 			var model = Obj("/Models/Cars/baseCar" + k);
 			model.transform.position = new Vector3(6 * k, 0, 20);
-			Add<RotationCircular>(model).enabled = k == data.queryCars.getActiveCar();
+			Add<RotationCircular>(model);
 			var body = Obj("body", model);
 			Add<Renderer>(body);
 			var changer = Add<CarColorChanger>(body);

@@ -368,7 +368,7 @@ public class CarSceneController : MonoBehaviour {
 
 		// With a car present, setup waits for its destroy callback; with none, it runs at once.
 		if (CarPlayer != null) {
-			Destroy (CarPlayer);
+			Destroy (CarPlayer); CarPlayer = null;
 			NewCarIdxToBeInstantiated = carIndex;
 		}else{
 			DoCarSetup (carIndex);
@@ -440,7 +440,7 @@ public class CarSceneController : MonoBehaviour {
 
 		DataManagerController.Instance.queryCars.setActiveCar (idx);
 
-		SelectedCarPurchased = DataManagerController.Instance.queryCars.isPurchasedCar (selectedCar);
+		SelectedCarPurchased = DataManagerController.Instance.queryCars.isPurchasedCar (selectedCar) == 1 || PlayerData.Instance.points >= DataManagerController.Instance.queryCars.getMoneyToUnlockCar (selectedCar) ? 1 : 0;
 		refreshSelectPurchaseButtons (SelectedCarPurchased);
 
 		if (SelectedCarPurchased == 1) {

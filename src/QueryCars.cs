@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The 16 player cars: "playerCar1" to "playerCar16", index 0 to 15. A car stays locked until bought.
+/// The 16 player cars: "playerCar1" to "playerCar16", index 0 to 15. Car selection unlocks a car that
+/// is bought or whose money_to_unlock the player's points have reached.
 /// </summary>
 public class QueryCars : MonoBehaviour {
 

@@ -98,12 +98,26 @@ public class CarSelectionTests
 	}
 
 	[Fact]
-	public void AClickWhileTheSelectedCarIsNotShowcasedChangesNothing()
+	public void AfterBrowsingAClickPaintsTheShownCar()
 	{
 		TestGame.Load(Scenes.CarSelection);
 		TestGame.Run("click /GUI/Next", "mousedown /Models/Cars/baseCar1/body");
-		Assert.Equal("1", TestGame.Config.getConfigValue("car1coloractivated"));
-		Assert.Equal("Textures/Cars/car1_red", TestGame.Get<Renderer>("/Models/Cars/baseCar1/body").material.mainTexture.name);
+		Assert.Equal("2", TestGame.Config.getConfigValue("car1coloractivated"));
+		Assert.Equal("Textures/Cars/car1_blue", TestGame.Get<Renderer>("/Models/Cars/baseCar1/body").material.mainTexture.name);
+	}
+
+	[Fact]
+	public void ACarUnlocksOnceThePointsReachItsUnlockScore()
+	{
+		TestGame.Load(Scenes.CarSelection);
+		TestGame.Run("pref TOTAL_POINTS_GAME 250000", "click /GUI/Next", "click /GUI/Next");
+		Assert.True(Host.Find("/GUI/ButtonUnlock").activeSelf);
+		Assert.False(Host.Find("/GUI/ButtonSelect").activeSelf);
+
+		TestGame.Run("click /GUI/Previous");
+		Assert.False(Host.Find("/GUI/ButtonUnlock").activeSelf);
+		TestGame.Run("click /GUI/ButtonSelect", "frames 1");
+		Assert.Equal(Scenes.TrackSelection, Application.loadedLevelName);
 	}
 
 	[Fact]
