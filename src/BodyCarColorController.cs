@@ -15,16 +15,46 @@ public class BodyCarColorController : MonoBehaviour {
 	public void GetCarColorStored (int carIdx) {
 		GameObject body = GameObject.FindGameObjectWithTag("BodyMeshRender");
 		if (body != null) {
-			body.GetComponent<Renderer>().material.SetTexture("_MainTex", StoredPaint(carIdx));
+			PaintBody(body.GetComponent<Renderer>(), carIdx);
 		}
 	}
 
 	/// <summary>
-	/// The texture of the stored paint; a colour-name paint gives its blank placeholder.
+	/// Cars 2 and 5 store a colour name, which tints the body as CarColorChanger does ("_MainColor"
+	/// for car 2, "_Color" for car 5); the other cars store a texture.
 	/// </summary>
+	public static void PaintBody (Renderer body, int carIdx) {
+		if (HasColorNamePaint(carIdx)) {
+			body.material.SetColor(carIdx == 2 ? "_MainColor" : "_Color", NamedColor(StoredColor(carIdx)));
+		} else {
+			body.material.SetTexture("_MainTex", StoredPaint(carIdx));
+		}
+	}
+
+	public static bool HasColorNamePaint (int carIdx) {
+		return carIdx == 2 || carIdx == 5;
+	}
+
+	/// <summary>The texture of the stored paint, for the cars that store one.</summary>
 	public static Texture2D StoredPaint (int carIdx) {
+		return Resources.Load(StoredColor(carIdx)) as Texture2D;
+	}
+
+	static string StoredColor (int carIdx) {
 		int colorNumber = int.Parse(DataManagerController.Instance.queryConfig.getConfigValue("car" + carIdx + "coloractivated"));
-		string color = DataManagerController.Instance.queryCarColors.getColorsOfCar(carIdx)[colorNumber - 1].color;
-		return Resources.Load(color) as Texture2D;
+		return DataManagerController.Instance.queryCarColors.getColorsOfCar(carIdx)[colorNumber - 1].color;
+	}
+
+	/// <summary>The names CarColorChanger knows; any other stays black.</summary>
+	static Color NamedColor (string color) {
+		switch (color) {
+			case "blue": return Color.blue;
+			case "grey": return Color.grey;
+			case "green": return Color.green;
+			case "yellow": return Color.yellow;
+			case "red": return Color.red;
+			case "white": return Color.white;
+			default: return Color.black;
+		}
 	}
 }

@@ -7,7 +7,7 @@ public class SetCarColorInRace : MonoBehaviour {
 
 	public void setCarColorsAndTextures (int carIdx, int trackId) {
 		GameObject body = GameController.Instance.CarPlayer.transform.FindChild("body").gameObject;
-		body.GetComponent<Renderer>().material.SetTexture("_MainTex", BodyCarColorController.StoredPaint(carIdx));
+		BodyCarColorController.PaintBody(body.GetComponent<Renderer>(), carIdx);
 		Debug.Log("Car " + carIdx + " painted for track " + trackId);
 	}
 }

@@ -12,7 +12,11 @@ public class WheelsColorController : MonoBehaviour {
 		_instance = this;
 	}
 
+	/// <summary>A colour-name paint tints only the body, as in CarColorChanger.</summary>
 	public void GetCarColorStored (int carIdx) {
+		if (BodyCarColorController.HasColorNamePaint(carIdx)) {
+			return;
+		}
 		Texture2D paint = BodyCarColorController.StoredPaint(carIdx);
 		foreach (GameObject wheel in GameObject.FindGameObjectsWithTag("WheelMeshRender")) {
 			wheel.GetComponent<Renderer>().material.SetTexture("_MainTex", paint);

@@ -24,6 +24,7 @@ public class countDownTimer : MonoBehaviour {
 	private float startTime;
 	private float distance;
 	private Vector3 lastCarPosition;
+	private bool carPlaced;
 
 	void OnEnable () {
 		GameController.OnStartRace += StartCountDownTimer;
@@ -37,7 +38,9 @@ public class countDownTimer : MonoBehaviour {
 		endTime = Time.time + raceSeconds;
 		startTime = Time.time;
 		distance = 0f;
-		lastCarPosition = GameController.Instance.CarPlayer.transform.position;
+		// The car's position is taken in Update once the car is there: a restart calls this before
+		// it makes the new car.
+		carPlaced = false;
 		MoreSecondsObject.renderer.enabled = true;
 		LessSecondsObject.renderer.enabled = true;
 		RepairObject.renderer.enabled = true;
@@ -48,9 +51,15 @@ public class countDownTimer : MonoBehaviour {
 		if (!running) {
 			return;
 		}
-		Vector3 carPosition = GameController.Instance.CarPlayer.transform.position;
-		distance += (carPosition - lastCarPosition).magnitude;
-		lastCarPosition = carPosition;
+		GameObject car = GameController.Instance.CarPlayer;
+		if (car != null) {
+			Vector3 carPosition = car.transform.position;
+			if (carPlaced) {
+				distance += (carPosition - lastCarPosition).magnitude;
+			}
+			lastCarPosition = carPosition;
+		}
+		carPlaced = car != null;
 
 		float timeLeft = Mathf.Max(0f, endTime - Time.time);
 		timeLeftLabel.text = ((int)timeLeft / 60).ToString("00") + ":" + ((int)timeLeft % 60).ToString("00");

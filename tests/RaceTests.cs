@@ -98,6 +98,38 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void HoldingAnArrowTurnsTheCarAndItsMotion()
+	{
+		StartRace();
+		TestGame.Run("hold \"/GUI/RCCMobile/Digital Left/Accelerator\"", "hold \"/GUI/RCCMobile/Digital Left/Left\"", "wait 1");
+		var player = Host.Find(car);
+		Assert.True(player.transform.position.x < -1);
+		Assert.Equal(player.transform.forward.ToString(), player.rigidbody.velocity.normalized.ToString());
+	}
+
+	[Fact]
+	public void ThePauseButtonStopsTimeAndASecondClickStartsItAgain()
+	{
+		StartRace();
+		var player = Host.Find(car);
+		TestGame.Run("hold \"/GUI/RCCMobile/Digital Left/Accelerator\"", "wait 1", "click /GUI/Pause", "frames 1");
+		var stopped = player.transform.position;
+		TestGame.Run("wait 1");
+		Assert.Equal(stopped, player.transform.position);
+		TestGame.Run("click /GUI/Pause", "wait 1");
+		Assert.NotEqual(stopped, player.transform.position);
+	}
+
+	[Fact]
+	public void AStoredColourNameTintsTheRaceCarsBody()
+	{
+		StartRace(activeCar: 2);
+		var body = TestGame.Get<Renderer>(car + "/body").material;
+		Assert.Equal(Color.red.ToString(), body.colors["_MainColor"].ToString());
+		Assert.Null(body.mainTexture);
+	}
+
+	[Fact]
 	public void TheSongTitleShowsAndTheNextSongStartsWhenOneEnds()
 	{
 		StartRace();

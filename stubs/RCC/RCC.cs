@@ -1,6 +1,6 @@
 // Stand-in for the RCC car-physics package: the controller fields the game sets and reads, speed in
-// km/h from the rigidbody, the gas pedal pushing the car toward maxspeed while it may be driven, and
-// the static events; the camera, its config, the NGUI pedals and the steering wheel keep their state.
+// km/h from the rigidbody, the gas pedal pushing the car toward maxspeed and the arrows turning it
+// while it may be driven, and the static events; the camera, its config, the NGUI pedals and the steering wheel keep their state.
 using System.Collections;
 using UnityEngine;
 
@@ -20,6 +20,7 @@ public class RCCCarControllerV2 : MonoBehaviour
 	public RCCNGUIController gasPedal, brakePedal, leftArrow, rightArrow;
 	public SteeringWheelController NGUISteeringWheelController;
 	public bool nitroOn;
+	const float turnDegreesPerSecond = 60;
 
 	/// <summary>km/h.</summary>
 	public float speed { get { return rigidbody != null ? rigidbody.velocity.magnitude * 3.6f : 0; } }
@@ -31,6 +32,12 @@ public class RCCCarControllerV2 : MonoBehaviour
 			rigidbody.AddForce(transform.forward * engineTorque);
 		if (brakePedal != null && brakePedal.pressing)
 			rigidbody.velocity = Vector3.MoveTowards(rigidbody.velocity, Vector3.zero, brake / 3.6f * Time.deltaTime);
+		float steer = (rightArrow != null && rightArrow.pressing ? 1 : 0) - (leftArrow != null && leftArrow.pressing ? 1 : 0);
+		if (steer != 0)
+		{
+			transform.rotation = transform.rotation * Quaternion.Euler(0, steer * turnDegreesPerSecond * Time.deltaTime, 0);
+			rigidbody.velocity = transform.forward * rigidbody.velocity.magnitude;
+		}
 	}
 
 	void OnCollisionEnter(Collision collision)

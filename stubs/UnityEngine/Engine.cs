@@ -51,7 +51,7 @@ namespace UnityEngine
 		{
 			foreach (var b in Live().ToList()) Call(b, "OnDisable");
 			unloading = true;
-			foreach (var g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
+			foreach (var g in objects.ToList()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
 			unloading = false;
 			objects.Clear();
 			routines.Clear();
@@ -235,8 +235,8 @@ namespace UnityEngine
 			{
 				foreach (Transform child in g.transform) DestroyNow(child.gameObject);
 				foreach (var c in g.components.ToList()) DestroyNow(c);
-				g.destroyed = true;
 				if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
+				g.destroyed = true;
 				objects.Remove(g);
 			}
 			else if (o is Component c)

@@ -25,6 +25,8 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object other ? this == other : (o == null && destroyed); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
+		/// <summary>As in the engine, a destroyed object's transform and components can't be read.</summary>
+		internal void Alive() { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); }
 
 		/// <summary>Destroyed at the end of the frame: OnDisable and OnDestroy run then.</summary>
 		public static void Destroy(Object obj) { if (obj) Engine.pendingDestroy.Add(obj); }
@@ -41,7 +43,8 @@ namespace UnityEngine
 		internal bool inScene;
 		public string tag = "Untagged";
 		public int layer;
-		public Transform transform { get; private set; }
+		readonly Transform _transform;
+		public Transform transform { get { Alive(); return _transform; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -50,8 +53,8 @@ namespace UnityEngine
 			this.name = name;
 			inScene = scene;
 			if (scene) Engine.objects.Add(this);
-			transform = new Transform();
-			Attach(transform);
+			_transform = new Transform();
+			Attach(_transform);
 		}
 
 		/// <summary>Stand-in helper: an object kept off the scene, as a prefab asset is.</summary>
@@ -79,9 +82,10 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed); }
+		public Component GetComponent(Type t) { Alive(); return components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed); }
 		public T[] GetComponentsInChildren<T>() where T : class
 		{
+			Alive();
 			var list = new List<T>();
 			Collect(this, list);
 			return list.ToArray();
@@ -133,12 +137,12 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
+		public Transform transform { get { Alive(); return gameObject.transform; } }
 		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
+		public T GetComponent<T>() where T : class { Alive(); return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type t) { Alive(); return gameObject.GetComponent(t); }
+		public T[] GetComponentsInChildren<T>() where T : class { Alive(); return gameObject.GetComponentsInChildren<T>(); }
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
@@ -168,6 +172,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine); }
 		public static void print(object message) { Debug.Log(message); }
 	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public Type type; public RequireComponent(Type t) { type = t; } }
