@@ -15,7 +15,7 @@ public static class Program
 			Console.Error.WriteLine("usage: dotnet run --project example -- SCENE   (" + string.Join(", ", Scenes.CarSelection, Scenes.TrackSelection, Scenes.Race, Scenes.Results, Scenes.UnitsAndProps) + ")");
 			return 1;
 		}
-		using (var server = new PublisherServer())
+		using (var server = new PublisherServer(Environment.GetEnvironmentVariable("PUBLISHER_COUPONS_FILE") ?? "publisher-coupons.txt"))
 		{
 			WWW.proxy = server.Url;
 			Host.Load(args[0]);

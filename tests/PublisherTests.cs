@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -25,38 +26,52 @@ public class PublisherTests
 		Assert.Equal(coupon, TestGame.Text("/GUI/PromoCodes/Coupon"));
 	}
 
-	[Fact]
-	public void AnAcceptedCodeIsExchangedOnceAndARefusedOneLeavesTheFieldUsable()
+	/// <summary>A player's run: a data folder of its own, and the server started anew on the coupons file.</summary>
+	static PublisherServer PlayerRun(string couponsFile)
 	{
+		var server = new PublisherServer(couponsFile);
+		WWW.proxy = server.Url;
 		TestGame.Load(Scenes.CarSelection);
 		TestGame.Run("frames 3");
+		return server;
+	}
+
+	[Fact]
+	public void ACouponShownInOnePlayersRunIsExchangedOnceInAnothersLaterRun()
+	{
+		string couponsFile = Path.GetTempFileName(), input = "/GUI/PromoCodes/Exchange/Input", code;
 		int exchanged = 0, failed = 0;
 		EventPromoCodes.promoAction ok = () => exchanged++, nok = () => failed++;
 		EventPromoCodes.promoCodeExchanged += ok;
 		EventPromoCodes.promoCodeFailedToExchange += nok;
 		try
 		{
-			string input = "/GUI/PromoCodes/Exchange/Input";
-			TestGame.Run("type " + input, "submit " + input);
-			Assert.Equal(0, exchanged + failed);
+			using (PlayerRun(couponsFile)) code = TestGame.Text("/GUI/PromoCodes/Coupon");
 
-			TestGame.Run("type " + input + " NOTACODE", "submit " + input, "frames 1");
-			Assert.Equal(1, failed);
-			Assert.True(TestGame.Get<UIInput>(input).enabled);
-			Assert.True(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
+			using (PlayerRun(couponsFile))
+			{
+				TestGame.Run("type " + input, "submit " + input);
+				Assert.Equal(0, exchanged + failed);
+				TestGame.Run("type " + input + " NOTACODE", "submit " + input, "frames 1");
+				Assert.Equal(1, failed);
+				Assert.True(TestGame.Get<UIInput>(input).enabled);
+				Assert.True(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
+				TestGame.Run("type " + input + " " + code, "submit " + input, "frames 1");
+				Assert.Equal(1, exchanged);
+				Assert.Equal(1, PlayerPrefs.GetInt("PROMO_CODE_EXCHANGED"));
+				Assert.False(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
+				Assert.True(Host.Find("/GUI/PromoCodes/Exchanged").activeSelf);
+			}
 
-			string code = new WWW("http://api.publisher.example/promoCoupons/generateCoupon.php?appId=7").text;
-			TestGame.Run("type " + input + " " + code, "submit " + input, "frames 1");
-			Assert.Equal(1, exchanged);
-			Assert.Equal(1, PlayerPrefs.GetInt("PROMO_CODE_EXCHANGED"));
-			Assert.False(Host.Find("/GUI/PromoCodes/Exchange").activeSelf);
-			Assert.True(Host.Find("/GUI/PromoCodes/Exchanged").activeSelf);
-
-			TestGame.Run("type " + input + " " + code, "submit " + input, "frames 1");
-			Assert.Equal(2, failed);
+			using (PlayerRun(couponsFile))
+			{
+				TestGame.Run("type " + input + " " + code, "submit " + input, "frames 1");
+				Assert.Equal(2, failed);
+			}
 		}
 		finally
 		{
+			WWW.proxy = TestGame.Server.Url;
 			EventPromoCodes.promoCodeExchanged -= ok;
 			EventPromoCodes.promoCodeFailedToExchange -= nok;
 		}

@@ -10,7 +10,7 @@ public static class TestGame
 {
 	public static readonly List<string> Log = new List<string>();
 	public static readonly List<string> Urls = new List<string>();
-	public static readonly PublisherServer Server = new PublisherServer();
+	public static readonly PublisherServer Server = new PublisherServer(Path.GetTempFileName());
 
 	static TestGame()
 	{

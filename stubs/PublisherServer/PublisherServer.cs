@@ -1,9 +1,11 @@
 // Stand-in for the publisher's web API, on 127.0.0.1 and used as the HTTP proxy of the game's
-// requests: coupons it generated are accepted once ("OK"), others refused ("NOK"); it lists the
-// coupon apps, names the promo image and link, counts promo clicks and serves blank images.
+// requests: coupons it generated are accepted once ("OK"), others refused ("NOK"), and both are kept
+// in a file across runs; it lists the coupon apps, names the promo image and link, counts promo
+// clicks and serves blank images.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -13,12 +15,19 @@ using System.Web;
 public class PublisherServer : IDisposable
 {
 	readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-	readonly HashSet<string> coupons = new HashSet<string>();
+	readonly string couponsFile;
+	/// <summary>Each coupon generated, and whether it was used.</summary>
+	readonly Dictionary<string, bool> coupons = new Dictionary<string, bool>();
 	readonly System.Random random = new System.Random();
 	public int promoClicks;
 
-	public PublisherServer()
+	/// <param name="couponsFile">The file that keeps the coupons, a line each: the code, then " used" once used.</param>
+	public PublisherServer(string couponsFile)
 	{
+		this.couponsFile = couponsFile;
+		if (File.Exists(couponsFile))
+			foreach (var line in File.ReadAllLines(couponsFile))
+				coupons[line.Split(' ')[0]] = line.EndsWith(" used");
 		listener.Start();
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
@@ -66,11 +75,17 @@ public class PublisherServer : IDisposable
 		{
 			case "/promoCoupons/generateCoupon.php":
 				if (string.IsNullOrEmpty(query["appId"])) return Text("INVALID");
-				string code = "FD" + random.Next(100000, 999999);
-				coupons.Add(code);
+				string code;
+				do code = "FD" + random.Next(100000, 999999); while (coupons.ContainsKey(code));
+				coupons[code] = false;
+				SaveCoupons();
 				return Text(code);
 			case "/promoCoupons/useCoupon.php":
-				return Text(coupons.Remove(query["coupon"] ?? "") ? "OK" : "NOK");
+				string coupon = query["coupon"] ?? "";
+				if (!coupons.TryGetValue(coupon, out bool used) || used) return Text("NOK");
+				coupons[coupon] = true;
+				SaveCoupons();
+				return Text("OK");
 			case "/promoCoupons/getCouponApps.php":
 				return Text("Street Drift;" + origin + "/images/app1.png;http://www.publisher.example/app/1;Drift!|Night Rally;"
 					+ origin + "/images/app2.png;http://www.publisher.example/app/2;Rally!");
@@ -84,6 +99,8 @@ public class PublisherServer : IDisposable
 		if (uri.AbsolutePath.StartsWith("/images/")) { type = "image/png"; return new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }; }
 		return null;
 	}
+
+	void SaveCoupons() { File.WriteAllLines(couponsFile, coupons.Select(c => c.Key + (c.Value ? " used" : ""))); }
 
 	static byte[] Text(string s) { return Encoding.UTF8.GetBytes(s); }
 
