@@ -2,11 +2,8 @@
 /// One stored race result: time played in seconds as text, distance in metres.
 /// </summary>
 public class LastResults {
-	public int circuit;
 	public string time_played;
 	public int collisions;
 	public int laps;
-	public string ranking;
-	public int lastWayPoint;
 	public float distance;
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 public class LightsManager : MonoBehaviour {
 
 	public GameObject[] lights;
-	public bool lightsOn;
 
 	public void SwitchOnLights () {
 		setLights(true);
@@ -14,7 +13,6 @@ public class LightsManager : MonoBehaviour {
 	}
 
 	private void setLights (bool on) {
-		lightsOn = on;
 		foreach (GameObject light in lights) {
 			light.SetActive(on);
 		}

@@ -5,7 +5,7 @@ public class QueryCarcolors : MonoBehaviour {
 
 	public List<Carcolors> getColorsOfCar(int idx)
 	{
-		return GameDatabase.Rows(r => new Carcolors { number = r.GetInt32(0), color = r.GetString(1) },
-			"SELECT number, color FROM carcolors WHERE car = @p0 ORDER BY number", idx);
+		return GameDatabase.Rows(r => new Carcolors { color = r.GetString(0) },
+			"SELECT color FROM carcolors WHERE car = @p0 ORDER BY number", idx);
 	}
 }

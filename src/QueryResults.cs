@@ -15,8 +15,7 @@ public class QueryResults : MonoBehaviour {
 	public List<LastResults> getResults()
 	{
 		return GameDatabase.Rows(r => new LastResults {
-			circuit = r.GetInt32(0), time_played = r.GetString(1), collisions = r.GetInt32(2), laps = r.GetInt32(3),
-			ranking = r.GetString(4), lastWayPoint = r.GetInt32(5), distance = r.GetFloat(6)
-		}, "SELECT circuit, time_played, collisions, laps, ranking, last_waypoint, distance FROM results ORDER BY id DESC");
+			time_played = r.GetString(0), collisions = r.GetInt32(1), laps = r.GetInt32(2), distance = r.GetFloat(3)
+		}, "SELECT time_played, collisions, laps, distance FROM results ORDER BY id DESC");
 	}
 }

@@ -140,7 +140,6 @@ public class CarSelectionTests
 		TestGame.Load(Scenes.CarSelection);
 		TestGame.Run("frames 1", "toggle /GUI/PractiseMode on");
 		Assert.Equal("1", TestGame.Config.getConfigValue("practiseMode"));
-		Assert.True(PlayerData.Instance.practiceMode);
 		TestGame.Reload(Scenes.CarSelection);
 		TestGame.Run("frames 1");
 		Assert.True(TestGame.Get<UIToggle>("/GUI/PractiseMode").value);

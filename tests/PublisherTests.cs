@@ -86,9 +86,9 @@ public class PublisherTests
 		Assert.Empty(TestGame.Urls);
 		TestGame.Run("frames 3");
 		Assert.Equal("http://api.publisher.example/images/promo.png", TestGame.Get<UITexture>("/GUI/PromoBanner").mainTexture.name);
-		TestGame.Run("click /GUI/PromoBanner", "frames 2");
+		TestGame.Run("click /GUI/PromoBanner");
 		Assert.Equal(new[] { "http://www.publisher.example/promo?platform=Android&from=1" }, TestGame.Urls);
-		System.Threading.Thread.Sleep(200);
+		for (var end = System.DateTime.Now.AddSeconds(10); TestGame.Server.promoClicks == clicks && System.DateTime.Now < end; ) TestGame.Run("frames 1");
 		Assert.Equal(clicks + 1, TestGame.Server.promoClicks);
 	}
 

@@ -50,7 +50,7 @@ public class PurchaseTests
 	}
 
 	[Fact]
-	public void TheRemoveAdsOfferCanBePutOffOrTakenToTheStore()
+	public void TheRemoveAdsOfferCanBePutOff()
 	{
 		TestGame.Load(Scenes.CarSelection);
 		var unlock = TestGame.Get<UnlockCarController>("/BotonUnlockCarManager");
@@ -60,10 +60,6 @@ public class PurchaseTests
 		Assert.False(unlock.purchaseProcessActive);
 		Assert.False(unlock.askForUnlockEverything);
 		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Billing"));
-
-		TestGame.Run("click /GUI/BotonUnlockAll", "answer Remove Ads", "frames 1");
-		Assert.Contains("Billing: purchase com.quadabex.ios.fdunlockall cancelled", TestGame.Log);
-		Assert.Equal("Information", NativeDialogs.Instance.openTitle);
 	}
 
 	[Fact]

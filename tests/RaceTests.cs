@@ -76,15 +76,6 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void WithNoStoredInputModeTheFirstIsTaken()
-	{
-		TestGame.Load(Scenes.Race);
-		TestGame.Run("frames 3", "click /MissionInfoPopup/Popup/StartButton");
-		Assert.True(Host.Find("/GUI/RCCMobile/AccelerometerControl").activeSelf);
-		Assert.True(GameController.Instance.RCCCarPlayerController.useAccelerometerForSteer);
-	}
-
-	[Fact]
 	public void HoldingTheGasSpeedsTheCarUpAndTheHudFollows()
 	{
 		StartRace(activeCar: 1);

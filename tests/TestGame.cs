@@ -26,7 +26,7 @@ public static class TestGame
 		Log.Clear();
 		Urls.Clear();
 		Debug.output = m => Log.Add(m);
-		NativeDialogs.Instance.Answer("");
+		NativeDialogs.Instance.Close();
 		Billing.SetPaidForTest(false);
 		Time.timeScale = 1;
 	}

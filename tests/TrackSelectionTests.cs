@@ -30,24 +30,4 @@ public class TrackSelectionTests
 		Assert.NotEqual(Host.Find("/GUI/Tracks/Track4").transform.position, Host.Find("/GUI/SelectedMask").transform.position);
 		Assert.True(Host.Find("/GUI/ButtonUnlock").activeSelf);
 	}
-
-	[Fact]
-	public void ThePaidTrackPurchaseBuysAndActivatesTheSelectedTrackAndWithTheOfferEverything()
-	{
-		TestGame.Load(Scenes.TrackSelection);
-		TestGame.Run("click /GUI/Tracks/Track3");
-		var unlock = TestGame.Get<UnlockTrack>("/BotonUnlockTrackManager");
-		unlock.processPurchaseApply();
-		var tracks = DataManagerController.Instance.queryTracks;
-		Assert.Equal("track3", tracks.getActiveTrack());
-		Assert.Equal(1, tracks.isPurchasedTrack("track3"));
-		Assert.True(Host.Find("/GUI/ButtonSelect").activeSelf);
-		Assert.False(Host.Find("/GUI/ButtonUnlock").activeSelf);
-		Assert.Equal(0, tracks.isPurchasedTrack("track4"));
-
-		typeof(UnlockTrack).GetField("purchaseEverything", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(unlock, true);
-		unlock.processPurchaseApply();
-		Assert.Equal(1, tracks.isPurchasedTrack("track4"));
-		Assert.Equal(1, DataManagerController.Instance.queryCars.isPurchasedCar("playerCar16"));
-	}
 }

@@ -25,10 +25,13 @@ public class NativeDialogs
 	{
 		if (callback == null || Array.IndexOf(buttons, button) < 0) return false;
 		var c = callback;
-		callback = null; openTitle = null;
+		Close();
 		c(button);
 		return true;
 	}
+
+	/// <summary>Stand-in helper: the open dialog goes away unanswered.</summary>
+	public void Close() { callback = null; openTitle = null; }
 }
 
 public class UniRate

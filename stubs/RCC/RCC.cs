@@ -45,9 +45,6 @@ public class RCCCarControllerV2 : MonoBehaviour
 		if (!AIController && OnCarCollision != null) OnCarCollision(gameObject, collision.gameObject);
 	}
 
-	/// <summary>The host's reset key for a flipped car.</summary>
-	public void ResetToRoad() { if (OnCarResetToRoad != null) OnCarResetToRoad(gameObject); }
-
 	public IEnumerator ShowNitroPowerFX()
 	{
 		nitroOn = true;

@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get { return fixedDeltaTime * timeScale; } }
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
+		internal static int frameCount { get; set; }
 	}
 
 	/// <summary>Stand-in helper: the host's side of the engine (frames, scenes, input, messages).</summary>

@@ -139,15 +139,13 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { Alive(); return gameObject.transform; } }
 		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() where T : class { Alive(); return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type t) { Alive(); return gameObject.GetComponent(t); }
-		public T[] GetComponentsInChildren<T>() where T : class { Alive(); return gameObject.GetComponentsInChildren<T>(); }
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Animation animation { get { return gameObject.animation; } }
-		public Camera camera { get { return gameObject.camera; } }
 		public AudioSource audio { get { return gameObject.audio; } }
 	}
 

@@ -54,7 +54,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 	}
 
 	/// <summary>What a collision passes to OnCollisionEnter: the other object and the contact points.</summary>
@@ -65,7 +64,7 @@ namespace UnityEngine
 		public Collision(GameObject other, params ContactPoint[] contacts) { gameObject = other; this.contacts = contacts; }
 	}
 
-	public struct RaycastHit { public Vector3 point; public Transform transform; }
+	public struct RaycastHit { }
 
 	public struct LayerMask
 	{

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic, Linear }
+	public enum AudioRolloffMode { Logarithmic }
 
 	public class AudioSource : Behaviour
 	{

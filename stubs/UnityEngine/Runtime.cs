@@ -13,10 +13,10 @@ namespace UnityEngine
 		public static void Log(object message) { output(message?.ToString()); }
 		public static void LogWarning(object message) { output("Warning: " + message); }
 		public static void LogError(object message) { output("Error: " + message); }
-		public static void LogException(Exception ex) { output("Exception: " + ex); }
+		internal static void LogException(Exception ex) { output("Exception: " + ex); }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, T, R }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -117,7 +117,7 @@ namespace UnityEngine
 		public static void OpenURL(string url) { urlOpened(url); }
 	}
 
-	public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
+	public enum SleepTimeout { NeverSleep = -1 }
 
 	public static class Screen
 	{

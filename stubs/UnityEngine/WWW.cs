@@ -40,9 +40,9 @@ namespace UnityEngine
 		}
 		WWW(AssetBundle bundle, string url) { this.url = url; assetBundle = bundle; if (bundle == null) failure = "Bundle not found: " + url; data = new byte[0]; }
 
-		public string url { get; private set; }
+		readonly string url;
 
-		public bool isDone
+		bool isDone
 		{
 			get
 			{
@@ -60,7 +60,7 @@ namespace UnityEngine
 		/// <summary>The player loop waits for the answer, so a coroutine gets it in the next frame.</summary>
 		internal bool Finish() { Wait(); return true; }
 		public string error { get { Wait(); return failure; } }
-		public byte[] bytes { get { Wait(); return data ?? new byte[0]; } }
+		byte[] bytes { get { Wait(); return data ?? new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return new Texture2D(url) { bytes = bytes }; } }
 		public void Dispose() { }
