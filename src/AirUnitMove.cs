@@ -53,11 +53,12 @@ public class AirUnitMove : Unit
 
 	IEnumerator FollowWaypoint()
 	{
-		// In 2D the loop below never runs, but CheckLoop is still reached.
+		// In 2D the unit stays where it is: without a yield, CheckLoop would restart this at once.
 		if(path.gameMode == GAME_MODE._2D)
 		{
 			Debug.LogError("This script do not support 'FollowType(Waypoint)' in 2D platform. Use another 'FollowType'.");
 			bUpdate = false;
+			yield break;
 		}
 		
 		while(bUpdate)

@@ -38,6 +38,18 @@ public class UnitsAndPropsTests
 		Assert.True((At("/AirWaypoint") - new Vector3(10, 0, 10)).magnitude < 0.5f);
 		Near(new Vector3(10, 0, 10), At("/AirGuide"));
 		Near(Vector3.zero, At("/AirNoPath"));
+
+		// Waypoint mode is not for 2D: the unit stays, whatever its loop type.
+		var path = new GameObject("Path2D").AddComponent<PathWaypoint>();
+		path.gameMode = GAME_MODE._2D;
+		path.waypoints = path.movePoints = new System.Collections.Generic.List<Vector3> { Vector3.zero, new Vector3(0, 10, 0) };
+		var unit = new GameObject("Air2D").AddComponent<AirUnitMove>();
+		unit.path = path;
+		unit.followType = FollowType.Waypoint;
+		unit.loopType = LoopType.Loop;
+		TestGame.Run("frames 2");
+		Assert.Contains("Error: This script do not support 'FollowType(Waypoint)' in 2D platform. Use another 'FollowType'.", TestGame.Log);
+		Near(Vector3.zero, At("/Air2D"));
 	}
 
 	[Fact]
