@@ -159,7 +159,9 @@ public class CarAdditionalController : MonoBehaviour {
 			StoreNewWaypointPath ();
 		}
 
-		SetCurrentWaypoint ();
+		if (waypoints != null && waypoints.Length > 0) {
+			SetCurrentWaypoint ();
+		}
 	}
 
 	/// <summary>
@@ -189,7 +191,7 @@ public class CarAdditionalController : MonoBehaviour {
 		} else if (distance > (4*incrementalWayPoint)) {
 			
 			Debug.Log ("Calculando closest waypoint");
-			int closestWayPoint = getClosestWayPointReferencedByMinimumOriginalWaypoint (currentWaypoint);
+			int closestWayPoint = getClosestWayPoint ();
 			currentWaypoint = closestWayPoint;
 
 			// Gives 0 both when the new index is 1 and when it is 0, so oldCurrentWaypoint never

@@ -298,6 +298,7 @@ public class GameController : MonoBehaviour
 		InitRealLevelController.OnStartRealLevel -= HandleOnStartRealLevel;
 		
 		AICarV2.OnAICarDestroyed -= HandleOnAICarDestroyed;
+		AICarV2.OnAICarPoliceDestroyed -= HandleOnAICarPoliceDestroyed;
 		
 		checkpoint.OnFinishLineCrossed -= HandleOnFinishLineCrossed;
 		
@@ -690,7 +691,7 @@ public class GameController : MonoBehaviour
         sound = transform.GetComponent<SoundController>();
 		// Pickup sources are created muted and stopped, so playOnAwake cannot make them sound on
 		// creation. Volume is raised to 1 further down, once setup is done.
-		moreSecondsSoundAudio = gameObject.AddComponent<AudioSource>();
+		if (moreSecondsSoundAudio == null) moreSecondsSoundAudio = gameObject.AddComponent<AudioSource>();
 		moreSecondsSoundAudio.clip = moreSeconds;
 		moreSecondsSoundAudio.loop = false;
 		moreSecondsSoundAudio.volume = 0;
@@ -698,7 +699,7 @@ public class GameController : MonoBehaviour
 		moreSecondsSoundAudio.Stop();
 		moreSecondsSoundAudio.rolloffMode = AudioRolloffMode.Logarithmic;
 		
-		lessSecondsSoundAudio = gameObject.AddComponent<AudioSource>();
+		if (lessSecondsSoundAudio == null) lessSecondsSoundAudio = gameObject.AddComponent<AudioSource>();
 		lessSecondsSoundAudio.clip = lessSeconds;
 		lessSecondsSoundAudio.loop = false;
 		lessSecondsSoundAudio.volume = 0;
@@ -706,7 +707,7 @@ public class GameController : MonoBehaviour
 		lessSecondsSoundAudio.Stop();
 		lessSecondsSoundAudio.rolloffMode = AudioRolloffMode.Logarithmic;
 		
-		repairSoundAudio = gameObject.AddComponent<AudioSource>();
+		if (repairSoundAudio == null) repairSoundAudio = gameObject.AddComponent<AudioSource>();
 		repairSoundAudio.clip = repair;
 		repairSoundAudio.loop = false;
 		repairSoundAudio.volume = 0;
@@ -941,7 +942,7 @@ public class GameController : MonoBehaviour
 		
 		if (achievement2 != null)
 		{
-            achievementPoliceHits = achievement2.value;
+            achievementPoliceHits = achievement2.achieved ? 0 : achievement2.value;
 		}
         else
         {
@@ -1532,9 +1533,9 @@ public class GameController : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // The camera is moved to absolute x and y offsets around the world origin, not around
-            // its own position. The original position is put back afterwards.
-            Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
+            // The camera is moved by x and y around its own position. The original position is put
+            // back afterwards.
+            Camera.main.transform.position = originalCamPos + new Vector3(x, y, 0);
 
             yield return null;
         }

@@ -171,6 +171,36 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void FarOffTheRouteTheCarTracksTheWaypointAfterItsNearestAndAMapWithoutWaypointsStillRaces()
+	{
+		StartRace();
+		var tracker = Host.Find(car).GetComponent<CarAdditionalController>();
+		Host.Find(car).transform.position = new Vector3(300, 0, 100);
+		TestGame.Run("frames 5");
+		// The nearest waypoint is 16, at (100, 0, 100).
+		Assert.Equal(17, tracker.currentWaypoint);
+
+		TestGame.Fresh();
+		Engine.LoadScene(Scenes.Race);
+		Host.Find("/Map").GetComponent<MapManager>().defaultWaypointContainer = null;
+		TestGame.Run("frames 3", "click /MissionInfoPopup/Popup/StartButton", "wait 4");
+		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void AShakeMovesTheCameraAroundItsOwnPosition()
+	{
+		StartRace();
+		var camera = Camera.main.transform;
+		camera.position = new Vector3(50, 5, 20);
+		game.StartCoroutine(game.Shake(0.5f, 0.2f));
+		TestGame.Run("frames 2");
+		Assert.True((camera.position - new Vector3(50, 5, 20)).magnitude < 0.3f, camera.position.ToString());
+		TestGame.Run("wait 1");
+		Assert.Equal(new Vector3(50, 5, 20), camera.position);
+	}
+
+	[Fact]
 	public void FacingAwayFromTheNextWaypointForTwoSecondsShowsWrongWay()
 	{
 		StartRace();
