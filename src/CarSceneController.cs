@@ -220,6 +220,10 @@ public class CarSceneController : MonoBehaviour {
 		www = WWW.LoadFromCacheOrDownload(url, version);
 			
 			yield return www;
+			if (www.error != null) {
+				Debug.LogError("Bundle not loaded: " + www.error);
+				yield break;
+			}
 			Debug.Log("Loaded ");
 			bundle = www.assetBundle;
 			startCarsSelection();

@@ -26,6 +26,10 @@ public class InitRealLevelController : MonoBehaviour {
 				yield return null;
 			WWW www = WWW.LoadFromCacheOrDownload(GeneralFunctions.GetAssetBundlePackageURL(), 100);
 			yield return www;
+			if (www.error != null) {
+				Debug.LogError("Bundle not loaded: " + www.error);
+				yield break;
+			}
 			bundle = www.assetBundle;
 		}
 		yield return null;

@@ -29,4 +29,28 @@ public class StartTests
 		TestGame.Run("frames 5");
 		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
 	}
+
+	[Fact]
+	public void ABundleThatFailsToLoadIsReportedAndNothingIsBuiltFromIt()
+	{
+		Scenes.Register();
+		Scenes.DevelopmentMode = false;
+		System.Environment.SetEnvironmentVariable("GAME_BUNDLE_URL", "http://cdn.publisher.example/bundles/missing.unity3d");
+		try
+		{
+			TestGame.Load(Scenes.CarSelection);
+			TestGame.Run("frames 2");
+			Assert.Contains("Error: Bundle not loaded: Bundle not found: http://cdn.publisher.example/bundles/missing.unity3d", TestGame.Log);
+			Assert.Equal(0, Host.Find("/Turntable/CarPosition").transform.childCount);
+			TestGame.Load(Scenes.Race);
+			TestGame.Run("frames 3");
+			Assert.False(Host.Find("/MissionInfoPopup/Popup").activeSelf);
+			Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
+		}
+		finally
+		{
+			Scenes.DevelopmentMode = true;
+			System.Environment.SetEnvironmentVariable("GAME_BUNDLE_URL", null);
+		}
+	}
 }
