@@ -81,11 +81,11 @@ public class CodeDataResults : MonoBehaviour {
 		currentTotalScore = PlayerData.Instance.points;
 		Debug.Log("*********** TOTAL SCORE: " + currentTotalScore);
 
-		TotalCoinsScore.text = string.Format("{0:n0}", PlayerData.Instance.coins.ToString());
+		TotalCoinsScore.text = string.Format("{0:n0}", PlayerData.Instance.coins);
 
 		Debug.Log("*********** TOTAL COINS: " + TotalCoinsScore.text);
 
-		TotalPointsScore.text = string.Format("{0:n0}", currentTotalScore.ToString());
+		TotalPointsScore.text = string.Format("{0:n0}", currentTotalScore);
 		int intCurrentInterval = getInterval(currentTotalScore, trackIDX);
 		// Three badges per track: track 2 at interval 1 gives badge 4, shown as "Level 5".
 		int intNewCup = intCurrentInterval + ((trackIDX - 1) * 3);

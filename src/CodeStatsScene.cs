@@ -149,6 +149,8 @@ public class CodeStatsScene : MonoBehaviour {
 
 		PlayTimeLbl.SetActive(true);
 		PlayTimeVar.SetActive(true);
+		TotalScoreLbl.SetActive(true);
+		TotalScoreVar.SetActive(true);
 		audio.Play();
 		
 		yield return new WaitForSeconds(1);
@@ -176,6 +178,8 @@ public class CodeStatsScene : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 
 		//La distancia recorrida
+		DistanceLbl.SetActive(true);
+		DistanceVar.SetActive(true);
 		totalScore = totalScore + (Mathf.RoundToInt(dataResults[0].distance) * 10);
 		TotalScoreVar.GetComponent<UILabel>().text = totalScore.ToString();
 
@@ -255,23 +259,23 @@ public class CodeStatsScene : MonoBehaviour {
 		
 		PlayerData.Instance.coins += coinsReward;
 
-		this.codeDataResults.TotalCoinsScore.text = string.Format("{0:n0}",  PlayerData.Instance.coins.ToString());
+		this.codeDataResults.TotalCoinsScore.text = string.Format("{0:n0}",  PlayerData.Instance.coins);
 		
-		this.TotalScoreVar.GetComponent<UILabel>().text = string.Format("{0:n0}", PlayerData.Instance.points.ToString());
+		this.TotalScoreVar.GetComponent<UILabel>().text = string.Format("{0:n0}", PlayerData.Instance.points);
 
 		this.TopSpeedVar.GetComponent<UILabel>().text = string.Format("{0:n0}", PlayerData.Instance.points.ToString());
 
 		//Update score total
-		this.codeDataResults.TotalPointsScore.text = string.Format("{0:n0}", PlayerData.Instance.points.ToString());
+		this.codeDataResults.TotalPointsScore.text = string.Format("{0:n0}", PlayerData.Instance.points);
 
-		// The badge interval is computed from this race's score, not the accumulated total, and
-		// then compared to the badge index stored in Start.
-		int CurrentIntervalGame = codeDataResults.getInterval(totalScore, trackId);
+		// The badge after this race, from the accumulated total with the track's offset, is
+		// compared to the badge index stored in Start.
+		int CurrentIntervalGame = codeDataResults.getInterval(PlayerData.Instance.points, trackId) + ((trackId - 1) * 3);
 		Debug.Log("CurrentIntervalGame:" + CurrentIntervalGame);
 		Debug.Log("LevelBeforeSumStats:" + CodeDataResults.CurrentLevelBeforeSumStats);
 
 
-		SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Stats Level", "Points Achieved", string.Format("{0:n0}", totalScore.ToString()));
+		SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Stats Level", "Points Achieved", string.Format("{0:n0}", totalScore));
 		
 
 		// A level-up gives 5 extra coins and a dialog followed by a rewarded video; otherwise an
@@ -279,7 +283,7 @@ public class CodeStatsScene : MonoBehaviour {
 		if(CurrentIntervalGame > CodeDataResults.CurrentLevelBeforeSumStats ) {
 			PlayerData.Instance.coins += 5;
 			
-			this.codeDataResults.TotalCoinsScore.text = string.Format("{0:n0}", PlayerData.Instance.coins.ToString());
+			this.codeDataResults.TotalCoinsScore.text = string.Format("{0:n0}", PlayerData.Instance.coins);
 
 			NativeDialogs.Instance.ShowMessageBox("Congratulations! New badge achieved!!", "A new badge has been achieved. Your player rises one level.",  new string[] { "OK" }, cancellable, (string button) => {
 				
@@ -292,7 +296,7 @@ public class CodeStatsScene : MonoBehaviour {
 			InitHeyZap.AdRequest(InitHeyZap.AdsType.Interstitial, "FD_INTERSTITIAL_GAME", false);
 		}
 		//Levels only with Tickets, we update the code Data Results
-		this.codeDataResults.SetPlayerStatus(totalScore, this.trackId);
+		this.codeDataResults.SetPlayerStatus(PlayerData.Instance.points, this.trackId);
 
 		SuggestPurchases();
 		

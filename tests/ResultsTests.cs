@@ -82,4 +82,14 @@ public class ResultsTests
 		Assert.Contains(TestGame.Log, l => l == "Heyzap: showing HZIncentivizedAd FD_INTERSTITIAL_REWARDEDVIDEO");
 		Assert.Equal("Level 2", TestGame.Text("/GUI/Level"));
 	}
+
+	[Fact]
+	public void TheBadgeAndLevelFollowTheAccumulatedPointsOnTheTracksOwnBadges()
+	{
+		StoreResult("track2", "500", 0f, 0, 1, 0);
+		PlayerData.Instance.points = 6000000;
+		TestGame.Run("wait 6");
+		Assert.Equal("Congratulations! New badge achieved!!", NativeDialogs.Instance.openTitle);
+		Assert.Equal("Level 5", TestGame.Text("/GUI/Level"));
+	}
 }
