@@ -73,7 +73,7 @@ public class InitHeyZap : MonoBehaviour {
 				RequestBanner = false;
 			}
 			
-			if (adState.Equals("fetched_failed"))
+			if (adState.Equals("fetch_failed"))
 			{
 					Debug.Log("Fail Fetched Interstitial");
                     RequestBanner = false;
@@ -157,7 +157,7 @@ public class InitHeyZap : MonoBehaviour {
 				RequestBanner = false;
             }
 			
-			if (adState.Equals("fetched_failed"))
+			if (adState.Equals("fetch_failed"))
 			{
 					Debug.Log("Fail Fetched Interstitial");
                     RequestBanner = false;
@@ -241,7 +241,7 @@ public class InitHeyZap : MonoBehaviour {
 				RequestBanner = false;
 			}
 
-			if (adState.Equals("fetched_failed"))
+			if (adState.Equals("fetch_failed"))
 			{
 					Debug.Log("Fail Fetched Video");
                     RequestBanner = false;

@@ -31,6 +31,16 @@ public class AdsTests
 			InitHeyZap.AdRequest(InitHeyZap.AdsType.RewardedVideo, "flaky", true);
 			Assert.Equal(new[] { "RewardedVideo FetchFailed flaky" }, heard);
 			Assert.True(HZIncentivizedAd.isAvailable("flaky"));
+
+			// A failed request's fetch is told, and leaves no request behind for a later prefetch to show.
+			foreach (var type in new[] { InitHeyZap.AdsType.Interstitial, InitHeyZap.AdsType.Video })
+			{
+				heard.Clear();
+				HeyzapAds.failFetches = 1;
+				InitHeyZap.AdRequest(type, "offline");
+				InitHeyZap.AdRequest(InitHeyZap.AdsType.RewardedVideo, "later", true);
+				Assert.Equal(new[] { type + " FetchFailed offline" }, heard);
+			}
 		}
 		finally { InitHeyZap.OnHeyZapActivity -= Listen; }
 	}

@@ -24,7 +24,7 @@ public abstract class HZAd<T>
 
 	public static void fetch(string tag)
 	{
-		if (HeyzapAds.failFetches > 0) { HeyzapAds.failFetches--; Tell("fetched_failed", tag); return; }
+		if (HeyzapAds.failFetches > 0) { HeyzapAds.failFetches--; Tell("fetch_failed", tag); return; }
 		available.Add(tag);
 		Tell("available", tag);
 	}
