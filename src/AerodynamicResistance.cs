@@ -4,7 +4,7 @@ public class AerodynamicResistance : MonoBehaviour {
 
 public Vector3 coefficients = new Vector3(3, 4, 0.5f); 
 
-	void Update ()
+	void FixedUpdate ()
 	{
 		// Drag per local axis is F = -2·c·v·|v|, so its sign opposes velocity. Forward 10 with c.z
 		// 0.5 gives -100.

@@ -11,7 +11,7 @@ public class Wing : MonoBehaviour {
 		if (t != null) body = t.rigidbody;
 	}
 	
-	void Update () {
+	void FixedUpdate () {
 		if (body != null) {
 			// Lift grows with speed squared and acts at the wing, so off-centre wings also twist
 			// the body.
