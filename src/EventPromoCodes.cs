@@ -121,6 +121,7 @@ public class EventPromoCodes : MonoBehaviour {
 			string[] apps = www.text.Split('|');
 			foreach(string app in apps) {
 				string[] appFields = app.Split(';');
+				if (appFields.Length < 4) continue;
 				string appName = appFields[0];
 				string appIcon = appFields[1];
 				string appLink = appFields[2];

@@ -51,6 +51,7 @@ public class PromoGame : MonoBehaviour {
 	private IEnumerator loadPromoImageFromUrl() {
 		this._wwwPromoImage = new WWW (this._imageUrl);
 		yield return this._wwwPromoImage;
+		if (this._wwwPromoImage.error != null) yield break;
 		this._promoImageReady = true;
 		this._texture.mainTexture = this._wwwPromoImage.texture;
 	}

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class ToggleObjectTrigger : MonoBehaviour {
 
+	int inside;
+
 	/// <summary>
 	/// The renderer is visible only while something is inside this trigger.
 	/// </summary>
@@ -12,11 +14,13 @@ public class ToggleObjectTrigger : MonoBehaviour {
 
 	void OnTriggerEnter() 
 	{
+		inside++;
 		renderer.enabled = true;
 	}
 
 	void OnTriggerExit() 
 	{
-		renderer.enabled = false;
+		inside--;
+		renderer.enabled = inside > 0;
 	}
 }

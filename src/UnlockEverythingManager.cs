@@ -19,6 +19,7 @@ public class UnlockEverythingManager : MonoBehaviour {
 		UniRate.Instance.RateIfNetworkAvailable ();
 		// ALREADY_RATED is saved right away, before the delayed reward.
 		PlayerPrefs.SetInt("ALREADY_RATED",1);
+		RateButton.SetActive (false);
 		StartCoroutine(increaseScore());
 	}
 
