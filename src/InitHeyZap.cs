@@ -13,14 +13,14 @@ public class InitHeyZap : MonoBehaviour {
 
 
 	//Overwrite Ad Display Listeners
-	private static HZInterstitialAd.AdDisplayListener nv;
-	private static HZVideoAd.AdDisplayListener nw;
-	private static HZIncentivizedAd.AdDisplayListener nx;
+	private static HZInterstitialAd.AdDisplayListener interstitialDisplayListener;
+	private static HZVideoAd.AdDisplayListener videoDisplayListener;
+	private static HZIncentivizedAd.AdDisplayListener incentivizedDisplayListener;
 
 	void Awake () {
 		HeyzapAds.start (this.PublisherID, HeyzapAds.FLAG_DISABLE_AUTOMATIC_FETCHING);
 		//Create New Listener
-		HZInterstitialAd.AdDisplayListener nuevoListener = delegate (string adState, string adTag) 
+		HZInterstitialAd.AdDisplayListener interstitialListener = delegate (string adState, string adTag) 
 		{
 			if (adState.Equals("show"))
 			{
@@ -104,7 +104,7 @@ public class InitHeyZap : MonoBehaviour {
 			}
 		};
 		
-		HZVideoAd.AdDisplayListener nuevoListener2 = delegate (string adState, string adTag) 
+		HZVideoAd.AdDisplayListener videoListener = delegate (string adState, string adTag) 
 		{
 			if (adState.Equals("show"))
 			{
@@ -188,7 +188,7 @@ public class InitHeyZap : MonoBehaviour {
 			}
 		};
 
-		HZIncentivizedAd.AdDisplayListener nuevoListener3 = delegate (string adState, string adTag) 
+		HZIncentivizedAd.AdDisplayListener incentivizedListener = delegate (string adState, string adTag) 
 		{
 			if (adState.Equals("show"))
 			{
@@ -275,9 +275,9 @@ public class InitHeyZap : MonoBehaviour {
 		};
 
         //Make Them default for the whole app
-		HZIncentivizedAd.setDisplayListener (nuevoListener3);
-        HZInterstitialAd.setDisplayListener(nuevoListener);
-        HZVideoAd.setDisplayListener(nuevoListener2);
+		HZIncentivizedAd.setDisplayListener (incentivizedListener);
+        HZInterstitialAd.setDisplayListener(interstitialListener);
+        HZVideoAd.setDisplayListener(videoListener);
 	}
 
 	
