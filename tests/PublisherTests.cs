@@ -30,8 +30,10 @@ public class PublisherTests
 	static PublisherServer PlayerRun(string couponsFile)
 	{
 		var server = new PublisherServer(couponsFile);
+		// TestGame's first use points the proxy at its own server, so it comes before the proxy is set.
+		TestGame.Fresh();
 		WWW.proxy = server.Url;
-		TestGame.Load(Scenes.CarSelection);
+		Host.Load(Scenes.CarSelection);
 		TestGame.Run("frames 3");
 		return server;
 	}
