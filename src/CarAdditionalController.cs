@@ -133,9 +133,6 @@ public class CarAdditionalController : MonoBehaviour {
 	void Update () {
 
 		resetCarKeyTimer += Time.deltaTime;
-		// The velocity read here is not used further in this method.
-		var velVector = myTransform.InverseTransformDirection (GetComponent<Rigidbody>().velocity);
-
 		// Overwritten every frame before anything reads it, so it always holds the current
 		// position rather than last frame's.
 		previousPosition = myTransform.position;
@@ -559,7 +556,7 @@ public class CarAdditionalController : MonoBehaviour {
 
 	void OnCollisionExit(Collision coll){
 		if (coll.gameObject.layer == LayerMask.NameToLayer ("T4MObj")) {
-			carOnTheTerrain = false;;
+			carOnTheTerrain = false;
 		}
 	}
 }

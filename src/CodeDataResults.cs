@@ -103,7 +103,7 @@ public class CodeDataResults : MonoBehaviour {
 		//Trabajando con el primer tiempo
 		int timePlayed = getTimePlayedInteger(dataResults[0].time_played);
 		// Time is whole seconds from the first result row; the fraction is dropped.
-		TimeDrivers[0].text = getTimePlayedString(timePlayed);;
+		TimeDrivers[0].text = getTimePlayedString(timePlayed);
 
 		//Trabajando con los otros tiempos de Driver
 		for(int idx = 1; idx <= 4; idx++) {

@@ -233,11 +233,9 @@ public class CodeStatsScene : MonoBehaviour {
         TotalScoreVar.GetComponent<UILabel>().text = totalScore.ToString();
 
 		//Multiplicador multiTrack
-		int trackID = trackId;
-
 		// Multipliers 1.0, 1.2, 1.4 and 1.8 for tracks 1 to 4; for example 50000 on track 3
 		// becomes 70000.
-		switch(trackID) {
+		switch(trackId) {
 		case 1:	
 			totalScore = Mathf.RoundToInt(totalScore * 1.0f);	
 			break;

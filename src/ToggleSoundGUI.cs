@@ -40,9 +40,7 @@ public class ToggleSoundGUI : MonoBehaviour
 
 	private string getAudioSoundStatus()
 	{
-		string result;
-		result=DataManagerController.Instance.queryConfig.getConfigValue("muteSoundFX");
-		return result;
+		return DataManagerController.Instance.queryConfig.getConfigValue("muteSoundFX");
 	}
 
 	private void setTextureImageOnGUIButton()
