@@ -554,9 +554,6 @@ public class GameController : MonoBehaviour
 
         setupCarAndRace();
 
-        int currentWaypoint = 0;
-        int nextWaypoint = 0; 
-		
         InitResultsForRaceStats();
 		
 		for(int i=0;i<timesText.Length;i++)
@@ -601,13 +598,12 @@ public class GameController : MonoBehaviour
 	
     void InitResultsForRaceStats()
     {
-        string userRanking = "";
-        userRanking = DataManagerController.Instance.queryConfig.getConfigValue("rankingPosition");
+        string userRanking = DataManagerController.Instance.queryConfig.getConfigValue("rankingPosition");
 
         DataManagerController.Instance.queryConfig.updateConfigValue("lastCollisionsGame", "0");
         // Writes a default result of "60" seconds with zero laps at race start, so a stored result
         // exists even if the race ends before updateDBDataRace runs.
-        DataManagerController.Instance.queryResults.updateCurrentResults(trackId, "60", 0, 0, userRanking.ToString(),0, 0);	//Se guarda un risultato di default (1 minute) per indicare che la corsa è stata completata.
+        DataManagerController.Instance.queryResults.updateCurrentResults(trackId, "60", 0, 0, userRanking,0, 0);	//Se guarda un risultato di default (1 minute) per indicare che la corsa è stata completata.
             
         DataManagerController.Instance.queryConfig.updateConfigValue("extraLessSeconds", "0");
         DataManagerController.Instance.queryConfig.updateConfigValue("extraMoreSeconds", "0");
@@ -938,11 +934,11 @@ public class GameController : MonoBehaviour
 			}
 		}
 		
-		Achievements achievement2 = DataManagerController.Instance.queryAchievements.getAchievementData(PoliceAchievementID);
+		Achievements policeAchievement = DataManagerController.Instance.queryAchievements.getAchievementData(PoliceAchievementID);
 		
-		if (achievement2 != null)
+		if (policeAchievement != null)
 		{
-            achievementPoliceHits = achievement2.achieved ? 0 : achievement2.value;
+            achievementPoliceHits = policeAchievement.achieved ? 0 : policeAchievement.value;
 		}
         else
         {
@@ -993,7 +989,7 @@ public class GameController : MonoBehaviour
 					{
 						DataManagerController.Instance.queryAchievements.setAchievementAchieved(achievementid, Mathf.RoundToInt( valueAchieved ));
 						DataManagerController.Instance.queryConfig.updateConfigValue("AchievementsInRace", "1");
-						CameraObject.GetComponent<AudioSource>().audio.Play();
+						CameraObject.GetComponent<AudioSource>().Play();
 						Debug.Log("Reported OK");
 
 					}
@@ -1270,7 +1266,7 @@ public class GameController : MonoBehaviour
 		counterNumber1.SetActive(false);
 		
 		yield return new WaitForSeconds(0.15f);
-		CarPlayer.GetComponent<AudioSource>().audio.Play();
+		CarPlayer.GetComponent<AudioSource>().Play();
 		yield return new WaitForSeconds(1f);
 		startStatus = "2";
 		counterNumber3.SetActive(false);
@@ -1303,10 +1299,8 @@ public class GameController : MonoBehaviour
 
 
         #region [A guardar el resultado del circuito de la ronda generalmente]
-        string collisionsReal = "";
-        string rankingReal = "";
-        collisionsReal = DataManagerController.Instance.queryConfig.getConfigValue("lastCollisionsGame");
-        rankingReal = DataManagerController.Instance.queryConfig.getConfigValue("userRankingID");
+        string collisionsReal = DataManagerController.Instance.queryConfig.getConfigValue("lastCollisionsGame");
+        string rankingReal = DataManagerController.Instance.queryConfig.getConfigValue("userRankingID");
 
 
         // The collisions argument is ignored. Collisions come from the stored
@@ -1337,12 +1331,11 @@ public class GameController : MonoBehaviour
 	
     public void ShakeSong()
     {
-        float maxMusicBgVal = musicbg.Length;
         currentSong++;
 
         // Wraps to the first song after the last one. With an empty musicbg the index becomes 0
         // and indexing the array throws.
-        if (currentSong > maxMusicBgVal-1)
+        if (currentSong > musicbg.Length-1)
         {
             currentSong = 0;
         }
@@ -1464,7 +1457,7 @@ public class GameController : MonoBehaviour
 						if(valueAchieved >= 100)
 						{
 							DataManagerController.Instance.queryConfig.updateConfigValue("AchievementsInRace", "1");
-							CameraObject.GetComponent<AudioSource>().audio.Play();
+							CameraObject.GetComponent<AudioSource>().Play();
 						}
 						
 						Debug.Log("Reported OK");
@@ -1492,7 +1485,7 @@ public class GameController : MonoBehaviour
 			damageRatioVar = 100;
 		}
 		
-		damageVarLbl.text = Mathf.RoundToInt( damageRatioVar ).ToString()+" %";
+		damageVarLbl.text = damageRatioVar.ToString()+" %";
 	}
 	
 	//REPAIR
@@ -1503,8 +1496,7 @@ public class GameController : MonoBehaviour
 		// Repair clears only the stored collision count and the label. totalImpacts is kept, so
 		// the next impact shows the old total plus one.
 		DataManagerController.Instance.queryConfig.updateConfigValue("lastCollisionsGame", "0");
-		int damageRatio = 0;
-		damageVarLbl.text = Mathf.RoundToInt( damageRatio ).ToString()+" %";
+		damageVarLbl.text = "0 %";
 	}
 	
 	//SCREEN VIBRATE
